@@ -48,7 +48,7 @@ int yellowBoxCalculatedScore ;
 int bonusCalculatedScore  ;
 int levelCalculatedScore ;
 int savedLevelScore	;
-int savedlevelState ;
+int savedLevelState ;
 int currentLevelState ;
 
 bool canAnimateRestText ;
@@ -136,7 +136,7 @@ public UIButton nextLevelButton ;
 			nextLevelButton.SetControlState(UIButton.CONTROL_STATE.DISABLED);
 		// Read before any rating is shown, so the comparisons below test against the state from
 		// earlier plays.
-		savedlevelState =PlayerPrefs.GetInt(levelStateSave);
+		savedLevelState =PlayerPrefs.GetInt(levelStateSave);
 
 		yield return new WaitForSeconds(1);
 
@@ -190,7 +190,7 @@ public UIButton nextLevelButton ;
 			currentLevelState =1 ;
 			// Saves the rating only when it is at least the stored one, so a weaker replay never
 			// lowers the saved state.
-			if(currentLevelState >= savedlevelState)
+			if(currentLevelState >= savedLevelState)
 				PlayerPrefs.SetInt(levelStateSave,1);
 			yield return new WaitForSeconds(.4f);
 		}
@@ -204,7 +204,7 @@ public UIButton nextLevelButton ;
 			// All particle effects reuse the rotation of the first rating button.
 			Instantiate(particleFX,goodParticlePoint.gameObject.transform.position,bad.gameObject.transform.rotation);
 			currentLevelState =2;
-			if(currentLevelState >= savedlevelState)
+			if(currentLevelState >= savedLevelState)
 				PlayerPrefs.SetInt(levelStateSave,2);
 		}
 		if(levelCalculatedScore >=excellentScoreLimit){
@@ -217,7 +217,7 @@ public UIButton nextLevelButton ;
 			excellent.gameObject.active =true;
 			Instantiate(particleFX,excellentParticlePoint.gameObject.transform.position,bad.gameObject.transform.rotation);
 			currentLevelState =3;
-			if(currentLevelState >= savedlevelState)
+			if(currentLevelState >= savedLevelState)
 				PlayerPrefs.SetInt(levelStateSave,3);
 		}
 
