@@ -58,7 +58,7 @@ bool canAnimateBonus ;
 int restTimeCounter ;
 int yellowBoxCounter ;
 int bonusCounter ;
-int restTimeFloorCalc ;
+int restTimeRounded ;
 int goodScoreLimit ;
 int excellentScoreLimit ;
 int currentLevelIndex ;
@@ -102,8 +102,8 @@ public UIButton nextLevelButton ;
 
 		// Rounds the saved rest time to the nearest whole unit before scoring, so 2.5 becomes 3
 		// and earns 3 * 1000 = 3000 points.
-		restTimeFloorCalc =Mathf.FloorToInt(	PlayerPrefs.GetFloat(restTimeValueSave)+.5f);
-		restTimeCalculatedScore =restTimeFloorCalc*restTimeValue;
+		restTimeRounded =Mathf.FloorToInt(	PlayerPrefs.GetFloat(restTimeValueSave)+.5f);
+		restTimeCalculatedScore =restTimeRounded*restTimeValue;
 		yellowBoxCalculatedScore =PlayerPrefs.GetInt(yellowBoxCountSave)*yellowBoxValue;
 		bonusCalculatedScore =PlayerPrefs.GetInt(bonusCountSave)*bonusValue;
 		// Worked example: 3 time units, 2 boxes and 4 bonuses give 3000 + 1000 + 400 = 4400.
